@@ -242,24 +242,64 @@ public class AndroidUnityInteraction : MonoBehaviour {
 	}
 	
 	public void startVideo(object[] obs){
+		if(Application.platform==RuntimePlatform.Android){
+			AndroidJavaObject ua = new AndroidJavaObject("com.sytatra.unitycontrol.Control");
+			ua.Call("startVideo",obs);
+		}else{
+		}
 	}
 	public void stopVideo(){
+		if(Application.platform==RuntimePlatform.Android){
+			AndroidJavaObject ua = new AndroidJavaObject("com.sytatra.unitycontrol.Control");
+			ua.Call("stopVideo");
+		}else{
+		}
 	}
 	
 	public void pauseVideo(){
+		if(Application.platform==RuntimePlatform.Android){
+			AndroidJavaObject ua = new AndroidJavaObject("com.sytatra.unitycontrol.Control");
+			ua.Call("pauseVideo");
+		}else{
+		}
 	}
 	public void resumeVideo(){
+		if(Application.platform==RuntimePlatform.Android){
+			AndroidJavaObject ua = new AndroidJavaObject("com.sytatra.unitycontrol.Control");
+			ua.Call("resumeVideo");
+		}else{
+		}
 	}
 	public void deleteVideo(){
+		if(Application.platform==RuntimePlatform.Android){
+			AndroidJavaObject ua = new AndroidJavaObject("com.sytatra.unitycontrol.Control");
+			ua.Call("deleteVideo");
+		}else{
+		}
 	}
 	
 	public void resizeVideo(object[] obs){
+		if(Application.platform==RuntimePlatform.Android){
+			AndroidJavaObject ua = new AndroidJavaObject("com.sytatra.unitycontrol.Control");
+			ua.Call("resizeVideo",obs);
+		}else{
+		}
 	}
 	
 	public void saveVideo(string callerName, string functionName){
+		if(Application.platform==RuntimePlatform.Android){
+			AndroidJavaObject ua = new AndroidJavaObject("com.sytatra.unitycontrol.Control");
+			ua.Call("saveVideo",callerName,functionName);
+		}else{
+		}
 	}
 	
 	public void playVideo(string name){
+		if(Application.platform==RuntimePlatform.Android){
+			AndroidJavaObject ua = new AndroidJavaObject("com.sytatra.unitycontrol.Control");
+			ua.Call("playVideo",name);
+		}else{
+		}
 	}
 	
 	public void saveVideoThumbDone(string state){
@@ -267,7 +307,12 @@ public class AndroidUnityInteraction : MonoBehaviour {
 	}
 	
 	public string getThumb(string name){
-		return null;
+		if(Application.platform==RuntimePlatform.Android){
+			AndroidJavaObject ua = new AndroidJavaObject("com.sytatra.unitycontrol.Control");
+			return ua.Call<string>("getThumb",name);
+		}else{
+			return null;
+		}
 	}
 	/////////////////////
 	public string getFilesName(string extension){

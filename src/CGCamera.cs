@@ -48,6 +48,7 @@ public class CGCamera : MonoBehaviour
             if (ObjManager.is_load_save_date)
             {
                 my_camera.depth = -1;
+                ObjManager.is_entering_scene = false;
                 is_enter_scene = false;
                 is_begin_enter = false;
                 return;

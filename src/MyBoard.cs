@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using MyJson;
+using static MyJson;
 using UnityEngine;
 
 public class MyBoard : MonoBehaviour
@@ -391,7 +391,7 @@ public class MyBoard : MonoBehaviour
 
 	private void setPosition()
 	{
-		if (this.gameType == GAME_TYPE.IMAGE)
+		if (this.gameType == GAME_TYPE.SOUND)
 		{
 			if (UIadaptation.getXY().x >= UIadaptation.getXY().y)
 			{
@@ -430,7 +430,7 @@ public class MyBoard : MonoBehaviour
 
 	private void setInfo()
 	{
-		if (this.gameType == GAME_TYPE.IMAGE)
+		if (this.gameType == GAME_TYPE.SOUND)
 		{
 			this.sprite.transform.parent.gameObject.SetActive(true);
 			this.question.SetActive(false);

@@ -16,6 +16,13 @@ public class MyVideo : MonoBehaviour
 	
 	void Start ()
 	{
+		Messenger.AddListener("start", startVideo);
+		Messenger.AddListener("pause", pauseVideo);
+		Messenger.AddListener("changePlayer", pauseVideo);
+		Messenger.AddListener("resume", resumeVideo);
+		Messenger.AddListener("changePlayerDone", changePlayerDone);
+		Messenger.AddListener("timeOut", timeOut);
+		Messenger.AddListener<object[]>("gameOver", gameOver);
 	}
 	
 	void Update ()

@@ -29,7 +29,7 @@ public class PanelControl : MonoBehaviour {
 		UIAlignment();
 		init();
 
-		Messenger.AddListener("ready", coutdown);
+		Messenger.AddListener("coutdown", coutdown);
 		Messenger.AddListener("start", start);
 		Messenger.AddListener("timeOut", timeOut);
 		Messenger.AddListener("changePlayer", changePlayer);

@@ -116,10 +116,13 @@ public class PanelDone : MonoBehaviour {
 
 	private void onButtonSave(){
 		Act.AudioManagerScript.getInstance().playButton();
-		GameObject ua;
+		GameObject ua = GameObject.FindGameObjectWithTag("Android");
+		ua.SendMessage("showProgress", true);
+		ua.GetComponent<AndroidUnityInteraction>().saveVideo(this.gameObject.name, "combinationDone");
 	}
 
 	public void combinationDone(string state){
+		isSave = true;
 		GameObject ua = GameObject.FindGameObjectWithTag("Android");
 		ua.SendMessage("toast", "保存成功");
 		ua.SendMessage("showProgress", false);
@@ -191,7 +194,7 @@ public class PanelDone : MonoBehaviour {
 
 		if (StaticValue.gameType == GAME_TYPE.UNSOUND){
 			UnityControl.Statistics("finish_act", "UNSOUND");
-		}else if (StaticValue.gameType == GAME_TYPE.KINDA_SOUND){
+		}else if (StaticValue.gameType == GAME_TYPE.SOUND){
 			UnityControl.Statistics("finish_act", "SOUND");
 		}else if (StaticValue.gameType == GAME_TYPE.ANSWER){
 			UnityControl.Statistics("finish_act", "ANSWER");

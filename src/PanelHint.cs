@@ -169,7 +169,7 @@ public class PanelHint : MonoBehaviour {
 				// itemMax, the list empties and numList[0] throws.
 				numList.RemoveAt(t);
 			}
-		}else if (StaticValue.gameType == GAME_TYPE.KINDA_SOUND){
+		}else if (StaticValue.gameType == GAME_TYPE.SOUND){
 			UnityControl.Statistics("open_act", "SOUND");
 			string str = DBControl.getMultiItemCount("renwu:dongwu:shucai:shuiguo");
 			string[] strList = str.Split(':');

@@ -31,6 +31,7 @@ public class PanelHome : MonoBehaviour {
 		// it before.
 		setCurrentGO();
 		UIAlignment();
+		init();
 		setAudio();
 		
 		GameObject.FindGameObjectWithTag("Android").SendMessage("UTAshowTableScreen",Act.TableScreenEnum.ACT_HOME.ToString());

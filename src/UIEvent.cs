@@ -22,6 +22,7 @@ public class UIEvent : MonoBehaviour {
 		if(ObjManager.is_load_save_date){
 			gb_EidtorUI.SetActive(true);
 			gb_GameUI.SetActive(false);
+			ObjManager.LoadSaveDate(ObjManager.num_load_save_date);
 			SetArrowState();
 		}else{
 			gb_EidtorUI.SetActive(false);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 using GAF.Assets;
 using GAF.Core;
+using GAFInternal.Assets;
 
 namespace GAF.Demo
 {
