@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Text;
@@ -10,7 +11,7 @@ using Xunit;
 /// <summary>The example's phone, booted once for all tests (the engine is static); the log is kept to read back.</summary>
 static class Game
 {
-	public static string Data;
+	public static string Data, LaunchLog;
 	static readonly StringBuilder log = new StringBuilder();
 
 	static Game()
@@ -21,6 +22,7 @@ static class Game
 		Example.Scenes.Register();
 		Application.LoadLevel("launch");
 		Host.Wait(1);
+		LaunchLog = log.ToString();
 	}
 
 	public static void Boot() { }
@@ -31,6 +33,23 @@ static class Game
 		int mark = log.Length;
 		foreach (string line in lines) Example.Commands.Run(line);
 		return log.ToString(mark, log.Length - mark);
+	}
+
+	public static int Mark() => log.Length;
+
+	public static string Since(int mark) => log.ToString(mark, log.Length - mark);
+
+	/// <summary>Runs the example program itself on a data folder with the typed lines; returns what it printed.</summary>
+	public static string RunExample(string data, params string[] lines)
+	{
+		var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "example.dll")) { RedirectStandardInput = true, RedirectStandardOutput = true };
+		start.Environment["GAME_DATA"] = data;
+		using Process p = Process.Start(start);
+		p.StandardInput.Write(string.Join("\n", lines) + "\n");
+		p.StandardInput.Close();
+		string output = p.StandardOutput.ReadToEnd();
+		p.WaitForExit();
+		return output;
 	}
 
 	public static GameObject Find(string name) => GameObject.Find(name);

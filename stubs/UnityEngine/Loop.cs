@@ -256,7 +256,7 @@ namespace UnityEngine
     public static class Time
     {
         internal static double now;
-        public static int frameCount { get; internal set; }
+        internal static int frameCount;
         public static float time => (float)now;
         public static float deltaTime => 0.02f;
         public static float fixedDeltaTime => 0.02f;
@@ -284,12 +284,11 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone => true;
-        public float progress => 1;
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+    public enum RuntimePlatform { WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
     public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41 }
-    [Flags] public enum UserAuthorization { WebCam = 1, Microphone = 2 }
+    [Flags] public enum UserAuthorization { WebCam = 1 }
 
     // Settings the host sets; defaults are a desktop with its data under $GAME_DATA (or the temp folder).
     public static class Application
@@ -300,7 +299,7 @@ namespace UnityEngine
         public static string streamingAssetsPath = Path.GetFullPath("StreamingAssets");
         public static string persistentDataPath = Path.Combine(data, "files");
         public static int targetFrameRate = -1;
-        public static UserAuthorization authorized = UserAuthorization.WebCam | UserAuthorization.Microphone;
+        public static UserAuthorization authorized = UserAuthorization.WebCam;
         public static string loadedLevelName { get; internal set; } = "";
 
         // Queued: the load happens at the end of the frame.

@@ -1,13 +1,12 @@
 // Stand-in for the Unity engine (UnityEngine): Transform hierarchy with local and world poses, RectTransform.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public enum Space { World = 0, Self = 1 }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentRef;
         internal readonly List<Transform> kids = new List<Transform>();
@@ -99,8 +98,6 @@ namespace UnityEngine
             return t;
         }
         public Transform FindChild(string n) => Find(n);
-
-        public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
 
         // AddComponent<RectTransform> swaps the object's Transform for one of the new kind.
         internal Transform Become(Type type)
