@@ -174,7 +174,13 @@ namespace UnityEngine
             if (!answered) Debug.Log("SendMessage " + methodName + " has no receiver!");
         }
 
-        public static GameObject Find(string name) => Host.scene.FirstOrDefault(g => !g.dead && g.activeInHierarchy && g.name == name);
+        // "a/b" finds b under an object named a.
+        public static GameObject Find(string name)
+        {
+            string[] path = name.Split(new[] { '/' }, 2);
+            return Host.scene.Where(g => !g.dead && g.activeInHierarchy && g.name == path[0])
+                .Select(g => path.Length == 1 ? g : g.transform.FindChild(path[1])?.gameObject).FirstOrDefault(g => g != null && g.activeInHierarchy);
+        }
         public static GameObject FindGameObjectWithTag(string tag) => Host.scene.FirstOrDefault(g => !g.dead && g.activeInHierarchy && g.tag == tag);
     }
 
