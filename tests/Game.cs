@@ -56,12 +56,16 @@ static class Game
 
 	public static T Get<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
 
-	public static T Field<T>(object target, string name)
+	public static T Field<T>(object target, string name) => (T)FieldOf(target, name).GetValue(target);
+
+	public static void Set(object target, string name, object value) => FieldOf(target, name).SetValue(target, value);
+
+	static FieldInfo FieldOf(object target, string name)
 	{
 		for (Type t = target.GetType(); t != null; t = t.BaseType)
 		{
 			FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
-			if (f != null) return (T)f.GetValue(target);
+			if (f != null) return f;
 		}
 		throw new MissingFieldException(name);
 	}
