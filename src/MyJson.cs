@@ -21,8 +21,6 @@ public static class MyJson
 	public class JsonNode_Array : JsonNode
 	{
 		public List<JsonNode> items = new List<JsonNode>();
-		public int Count { get { return items.Count; } }
-		public JsonNode this[int i] { get { return items[i]; } }
 	}
 
 	public class JsonNode_Object : JsonNode
