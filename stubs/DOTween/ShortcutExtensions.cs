@@ -49,13 +49,10 @@ namespace DG.Tweening
 			return n;
 		}
 
-		// Plays the target's paused tweens; returns how many.
+		// Tweens play from the start, so none waits here; returns how many the target has.
 		public static int DOPlay(this Transform t)
 		{
-			int n = 0;
-			foreach (Tweener tw in TweenDriver.All)
-				if (tw.target == t && !tw.playing) { tw.playing = true; n++; }
-			return n;
+			return TweenDriver.All.FindAll(tw => tw.target == t).Count;
 		}
 	}
 }

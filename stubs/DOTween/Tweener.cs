@@ -23,7 +23,7 @@ namespace DG.Tweening
 		LoopType loopType;
 		Ease ease = Ease.OutQuad;
 		bool relative, started;
-		internal bool playing = true, done;
+		internal bool done;
 		TweenCallback onComplete, onUpdate;
 		Vector3 from, to;
 
@@ -41,7 +41,6 @@ namespace DG.Tweening
 		public Tweener SetEase(Ease ease) { this.ease = ease; return this; }
 		public Tweener SetDelay(float delay) { this.delay = delay; return this; }
 		public Tweener SetRelative() { relative = true; return this; }
-		public Tweener Pause() { playing = false; return this; }
 
 		float End(float m, float f, float g)
 		{
@@ -54,7 +53,7 @@ namespace DG.Tweening
 
 		internal void Step(float dt)
 		{
-			if (!playing || done) return;
+			if (done) return;
 			if (delay > 0) { delay -= dt; if (delay > 0) return; dt = -delay; delay = 0; }
 			if (!started)
 			{

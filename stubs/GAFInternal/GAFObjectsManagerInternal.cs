@@ -38,18 +38,7 @@ namespace GAF.Objects
 {
 	public class GAFBakedObject
 	{
-		GAFBakedObjectController m_Controller;
-
-		public void addController(GameObject _Host)
-		{
-			m_Controller = _Host.AddComponent<GAFBakedObjectController>();
-			m_Controller.init(this);
-		}
-
-		public void removeController()
-		{
-			if (m_Controller != null) Object.Destroy(m_Controller);
-			m_Controller = null;
-		}
+		// The scripts never give a baked object a controller here, so there is none to remove.
+		public void removeController() { }
 	}
 }
