@@ -78,6 +78,7 @@ public class AndroidUnityInteraction : MonoBehaviour {
 		
 		//load the asset bundle from memory.
 		AssetBundle asset = AssetBundle.LoadFromMemory ( decryptedData ) ;
+		AudioManagerScript.getInstance().setEffectCommon(asset);
 		
 		//unload the asset bundle with out unloading all of the loaded objects.
 		asset.Unload(false);
@@ -205,8 +206,8 @@ public class AndroidUnityInteraction : MonoBehaviour {
 	{
 		Decoder decoder=new Decoder();
 		
-		FileStream input = new FileStream(inFile, FileMode.Open);
-		FileStream output =new FileStream(outFile, FileMode.Create);
+		using FileStream input = new FileStream(inFile, FileMode.Open);
+		using FileStream output =new FileStream(outFile, FileMode.Create);
 		
 		// Stream layout: 5 property bytes, then an 8-byte uncompressed length, then the compressed
 		// data.

@@ -11,7 +11,7 @@ public class DBControl
 	   // Without the Android Java side, every getter returns fixed sample data so desktop builds
 	   // can run.
 	   if (Application.platform == RuntimePlatform.Android) {
-		   AndroidJavaObject jo = new AndroidJavaObject("com.sytatra.unitycontrol.Control");
+		   using AndroidJavaObject jo = new AndroidJavaObject("com.sytatra.unitycontrol.Control");
 		   int size =jo.Call<int>("getItemCount", tableName);
 		  
 		   return size;
@@ -23,7 +23,7 @@ public class DBControl
    //返回每个类型返回行数的信息
    public static string getMultiItemCount(string multiTableName) {
 	   if (Application.platform == RuntimePlatform.Android) {
-		   AndroidJavaObject jo = new AndroidJavaObject("com.sytatra.unitycontrol.Control");
+		   using AndroidJavaObject jo = new AndroidJavaObject("com.sytatra.unitycontrol.Control");
 		   string multiSize =jo.Call<string>("getMultiItemCount", multiTableName);
 		  
 		   return multiSize;
@@ -36,7 +36,7 @@ public class DBControl
    public static string getItem(KeyValuePair<string,int> kvp)
    {
 	   if (Application.platform == RuntimePlatform.Android) {
-		   AndroidJavaObject jo = new AndroidJavaObject("com.sytatra.unitycontrol.Control");
+		   using AndroidJavaObject jo = new AndroidJavaObject("com.sytatra.unitycontrol.Control");
 		   string result = jo.Call<string>("getItem", kvp.Key, kvp.Value);
 		   
 		   return result;

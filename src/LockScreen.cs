@@ -32,8 +32,7 @@ public class LockScreen{
 	}
 	public bool isLocking()
 	{
-		// Unlike lockAll and unlockAll, this does not check for a missing locker.
-		if(locker.GetComponent<BoxCollider>().enabled)
+		if(locker!=null && locker.GetComponent<BoxCollider>().enabled)
 		{
 			return true;
 		}

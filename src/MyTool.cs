@@ -74,11 +74,12 @@ public class MyTool{
 	/// Inserts a newline after every lineLength characters, e.g. "abcdef" with 4 gives "abcd\nef".
 	/// </summary>
 	public static string getWrapByRegex(string str, int lineLength){
-		// When the length is an exact multiple, the regex also appends a newline after the last
-		// group, which is removed below.
+		// When the last line's length is an exact multiple, the regex also appends a newline after
+		// the last group, which is removed below.
 		bool flag = false;
+		int lastLine = str.Length - str.LastIndexOf('\n') - 1;
 		// A lineLength of zero throws DivideByZeroException here.
-		if (str.Length > 0 && (str.Length%lineLength) == 0){
+		if (lastLine > 0 && (lastLine%lineLength) == 0){
 			flag = true;
 		}
 		
@@ -101,8 +102,8 @@ public class MyZip{
 	/// </summary>
 	public static void CompressFileLZMA(string  inFile, string outFile) {  
 		SevenZip.Compression.LZMA.Encoder coder = new SevenZip.Compression.LZMA.Encoder();  
-		FileStream input = new FileStream(inFile, FileMode.Open);  
-		FileStream output = new FileStream(outFile, FileMode.Create);  
+		using FileStream input = new FileStream(inFile, FileMode.Open);  
+		using FileStream output = new FileStream(outFile, FileMode.Create);  
 		
 		// Write the encoder properties  
 		coder.WriteCoderProperties(output);  
@@ -122,8 +123,8 @@ public class MyZip{
 	/// </summary>
 	public static void DecompressFileLZMA(string inFile, string outFile) {  
 		SevenZip.Compression.LZMA.Decoder coder = new SevenZip.Compression.LZMA.Decoder();  
-		FileStream input = new FileStream(inFile, FileMode.Open);  
-		FileStream output = new FileStream(outFile, FileMode.Create);  
+		using FileStream input = new FileStream(inFile, FileMode.Open);  
+		using FileStream output = new FileStream(outFile, FileMode.Create);  
 		
 		// Read the decoder properties  
 		byte[] properties = new byte[5];  

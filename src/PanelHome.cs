@@ -77,6 +77,7 @@ public class PanelHome : MonoBehaviour {
 			yield return bundle;
 		
 		byte[] data = bundle.bytes;
+		bundle.Dispose();
 		byte[] decryptedData = Decryption(data);
 		
 		// Drops the reference to the encoded bytes so that copy can be collected while the bundle

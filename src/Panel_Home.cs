@@ -104,6 +104,7 @@ public class Panel_Home : MonoBehaviour
 			yield return bundle;
 		}
 		byte[] data = bundle.bytes;
+		bundle.Dispose();
 		byte[] decryptedData =Decryption(data);
 		// Drop the encrypted copy so only the decrypted buffer stays referenced.
 		data=null;

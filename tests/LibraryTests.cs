@@ -34,6 +34,8 @@ public class LibraryTests
 		Assert.Equal("abcd\nef", MyTool.getWrapByRegex("abcdef", 4));
 		Assert.Equal("abc\ndef", MyTool.getWrapByRegex("abcdef", 3));
 		Assert.Equal("", MyTool.getWrapByRegex("", 3));
+		Assert.Equal("ab\ncd", MyTool.getWrapByRegex("ab\ncd", 5));
+		Assert.Equal("ab\n\ncd\nef", MyTool.getWrapByRegex("ab\ncdef", 2));
 	}
 
 	[Fact]

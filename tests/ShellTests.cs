@@ -62,6 +62,13 @@ public class ShellTests
 		keyMonitor.getInstance().CurrentReceiver = null;
 		Game.Run("key Escape");
 		Assert.Equal(2, probe.heard.Count);
+
+		GameObject locker = Game.Field<GameObject>(LockScreen.getInstance(), "locker");
+		Game.Set(LockScreen.getInstance(), "locker", null);
+		keyMonitor.getInstance().CurrentReceiver = probe.gameObject;
+		try { Game.Run("key Escape"); }
+		finally { Game.Set(LockScreen.getInstance(), "locker", locker); keyMonitor.getInstance().CurrentReceiver = null; }
+		Assert.Equal(3, probe.heard.Count);
 	}
 
 	[Fact]
@@ -91,6 +98,14 @@ public class ShellTests
 		Assert.Equal("23:22", DBControl.getMultiItemCount("renwu:dongwu"));
 		Assert.Contains("\"question\"", DBControl.getItem(new KeyValuePair<string, int>("miyu", 1)));
 		Assert.Equal(Path.Combine(Game.Data, "videos"), aui.getStorageDirectory());
+
+		Game.Run("load start", "wait 0.1", "send PanelStart onButton2", "wait 0.5");
+		Act.ItselfAudio actAudio = Act.AudioManagerScript.getInstance().mainAudioScript;
+		System.Array.Clear(actAudio.effects);
+		aui.loadSoundCommon();
+		Game.Run("wait 0.1");
+		Assert.NotNull(actAudio.effects[0]);
+		Assert.Equal("start", Application.loadedLevelName);
 
 		Application.platform = RuntimePlatform.LinuxPlayer;
 		try

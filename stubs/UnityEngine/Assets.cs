@@ -150,6 +150,8 @@ namespace UnityEngine
 
         public bool isDone => true;
         public Texture2D texture => tex ??= Texture2D.FromPng(Path.GetFileNameWithoutExtension(file), bytes);
+
+        public void Dispose() { }
     }
 
     // Kept in playerprefs.json under persistentDataPath, written on every change.
