@@ -30,6 +30,7 @@ public class MyBoard : MonoBehaviour
 	private int currentPlayerNum = 1;
 	private float k;
 	private float k2;
+	private int fontSize;
 	public static AssetBundle bundlePng;
 
 	private void Start()
@@ -66,6 +67,7 @@ public class MyBoard : MonoBehaviour
 		this.lightDown.transform.FindChild("6").DORotate(new Vector3(0f, 0f, -60f), UnityEngine.Random.Range(1.5f, 2.5f), RotateMode.Fast).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.Linear);
 		this.gameType = StaticValue.gameType;
 		this.playerCount = StaticValue.playerCount;
+		this.fontSize = this.question.GetComponent<TextMesh>().fontSize;
 	}
 
 	private void UIAlignment()
@@ -305,9 +307,10 @@ public class MyBoard : MonoBehaviour
 		if (text2 != null)
 		{
 			// Only one picture bundle is kept at a time: the previous one is unloaded together
-			// with its loaded assets before the next is loaded, which also frees the texture of
-			// the sprite shown before.
-			if (MyBoard.bundlePng != null)
+			// with its loaded assets before the next local picture is loaded, which also frees the
+			// texture of the sprite shown before. A remote picture leaves it, so a failed load
+			// keeps the old sprite.
+			if (MyBoard.bundlePng != null && text2.StartsWith("local"))
 			{
 				MyBoard.bundlePng.Unload(true);
 			}
@@ -381,12 +384,14 @@ public class MyBoard : MonoBehaviour
 		}
 		else
 		{
-			int height = wwwMode.texture.height;
-			int width = wwwMode.texture.width;
-			Sprite sp = Sprite.Create(wwwMode.texture, new Rect(0f, 0f, (float)width, (float)height), new Vector2(0.5f, 0.5f));
+			Texture2D texture2D = wwwMode.texture;
+			int height = texture2D.height;
+			int width = texture2D.width;
+			Sprite sp = Sprite.Create(texture2D, new Rect(0f, 0f, (float)width, (float)height), new Vector2(0.5f, 0.5f));
 			this.sprite.GetComponent<SpriteRenderer>().sprite = sp;
 			this.setInfo();
 		}
+		wwwMode.Dispose();
 	}
 
 	private void setPosition()
@@ -459,6 +464,7 @@ public class MyBoard : MonoBehaviour
 			}
 			else
 			{
+				this.question.GetComponent<TextMesh>().fontSize = this.fontSize;
 				this.question.GetComponent<TextMesh>().text = MyTool.getWrapByRegex(this.questionStr, this.lineLength);
 			}
 			this.answer.SetActive(true);

@@ -48,7 +48,7 @@ public class MyVideo : MonoBehaviour
 		string name = DateTime.Now.ToString("yyyyMMddhhmmss");
 		StaticValue.videoName = name;
 
-		object[] args = {name, x, y, Screen.width, Screen.height};
+		object[] args = {name, x, y, w, h};
 		GameObject.FindGameObjectWithTag("Android").SendMessage("startVideo", args);
 		isRecord = true;
 

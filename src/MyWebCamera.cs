@@ -34,5 +34,12 @@ public class MyWebCamera : MonoBehaviour
 		}
 	}
 
+	void OnDestroy ()
+	{
+		if (tex != null){
+			tex.Stop();
+			Destroy(tex);
+		}
+	}
 
 }

@@ -33,6 +33,7 @@ public class PanelControl : MonoBehaviour {
 		Messenger.AddListener("start", start);
 		Messenger.AddListener("timeOut", timeOut);
 		Messenger.AddListener("changePlayer", changePlayer);
+		Messenger.AddListener("changePlayerDone", setCurrentGO);
 		Messenger.AddListener<object[]>("gameOver", gameOver);
 	}
 

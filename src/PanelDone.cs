@@ -90,24 +90,25 @@ public class PanelDone : MonoBehaviour {
 		}
 		if(www.error == null){
 			Texture2D texture2d = www.texture;
-			Sprite sp = Sprite.Create(texture2d, new Rect(0,0,www.texture.width,www.texture.height), new Vector2(0.5f,0.5f));
+			Sprite sp = Sprite.Create(texture2d, new Rect(0,0,texture2d.width,texture2d.height), new Vector2(0.5f,0.5f));
 			video.GetComponent<SpriteRenderer>().sprite = sp;
 
 			float t = kuang.GetComponent<tk2dSlicedSprite>().dimensions.x;
 			// The frame is 40 units wider and 30 units taller than the image to leave a border.
-			kuang.GetComponent<tk2dSlicedSprite>().dimensions = new Vector2(www.texture.width + 40, www.texture.height + 30);
+			kuang.GetComponent<tk2dSlicedSprite>().dimensions = new Vector2(texture2d.width + 40, texture2d.height + 30);
 			// Scales the frame back so its width matches its width before resizing.
-			kuang.transform.localScale = new Vector3(t/www.texture.width, t/www.texture.width, 1);
+			kuang.transform.localScale = new Vector3(t/(texture2d.width + 40), t/(texture2d.width + 40), 1);
 
 
 			// The crown sits at the top of the frame; dividing by 200 converts pixels to local
 			// units.
-			crown.transform.localPosition = new Vector3(crown.transform.localPosition.x, (www.texture.height + 30f) / 200f, 0);
+			crown.transform.localPosition = new Vector3(crown.transform.localPosition.x, (texture2d.height + 30f) / 200f, 0);
 			crown.transform.localEulerAngles = Vector3.zero;
 
 		}else{
 			Debug.Log(www.error);
 		}
+		www.Dispose();
 	}
 	
 	private void onButtonShare(){

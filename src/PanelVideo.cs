@@ -133,19 +133,20 @@ public class PanelVideo : MonoBehaviour {
 			yield return www;
 		if(www.error == null){
 			Texture2D texture2d= www.texture;
-			Sprite sp = Sprite.Create(texture2d,new Rect(0,0,www.texture.width,www.texture.height),new Vector2(0.5f,0.5f));
+			Sprite sp = Sprite.Create(texture2d,new Rect(0,0,texture2d.width,texture2d.height),new Vector2(0.5f,0.5f));
 			tile.transform.FindChild("k/image").GetComponent<SpriteRenderer>().sprite=sp;
 			
 			GameObject kuang=tile.transform.FindChild("k").gameObject;
 			float oldWidth=kuang.GetComponent<tk2dSlicedSprite>().dimensions.x;
 			// Frames the texture with a 40x30 border, then scales the frame back to its old width.
-			// An old width of 300 over a 600-wide texture gives scale 0.5.
-			kuang.GetComponent<tk2dSlicedSprite>().dimensions=new Vector2(www.texture.width+40,www.texture.height+30);
-			kuang.transform.localScale=new Vector3(oldWidth/www.texture.width,oldWidth/www.texture.width,1);
+			// An old width of 320 over a 600-wide texture (640 with the border) gives scale 0.5.
+			kuang.GetComponent<tk2dSlicedSprite>().dimensions=new Vector2(texture2d.width+40,texture2d.height+30);
+			kuang.transform.localScale=new Vector3(oldWidth/(texture2d.width+40),oldWidth/(texture2d.width+40),1);
 			
 		}else{
 			Debug.Log(www.error);
 		}
+		www.Dispose();
 	}
 	
 	void onButtonPlay(tk2dUIItem soucre){
@@ -180,6 +181,8 @@ public class PanelVideo : MonoBehaviour {
 				// Deleting the last video clears the list and returns home.
 				if(toValue==1) {
 					list.Clear();
+					Destroy(deleteVideo);
+					isCheck=false;
 					onButtonHome();
 				}else{
 					for(int i=0;i<=toValue-1;i++){

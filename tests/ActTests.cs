@@ -112,6 +112,7 @@ public class ActTests
 			Answer(15, true);
 			Assert.Equal(player < 3, Game.Find("PanelChange/content") != null);
 			if (player < 3) Game.Run("send PanelChange onButtonContinue", "tilt 0 -1 0");
+			if (player < 3) Assert.Equal(Game.Find("PanelControl"), keyMonitor.getInstance().CurrentReceiver);
 		}
 		Assert.Equal("45", Text("PanelDone/content/right"));
 		Assert.Equal("0", Text("PanelDone/content/overtime"));
@@ -128,7 +129,7 @@ public class ActTests
 		Assert.True(Game.Get<tk2dButton>("buttonPause").enabled);
 		string name = StaticValue.videoName;
 		Assert.Matches("^[0-9]{14}$", name);
-		Assert.Contains("[android] startVideo(" + name + ", ", log);
+		Assert.Contains("[android] startVideo(" + name + ", 960, 540, 561, 374)", log);
 		int mark = Game.Mark();
 		Answer(15, false);
 		Assert.Contains("[android] pauseVideo()", Game.Since(mark));
@@ -214,6 +215,16 @@ public class ActTests
 		Game.Run("key Escape");
 		Assert.Equal(Game.Find("PanelHome"), keyMonitor.getInstance().CurrentReceiver);
 
+		Game.Run("send PanelHome onButtonInsane", "press a1/buttonDelete", "send PanelVideo onDeleteResult ok", "wait 0.5", "press c3/buttonDelete", "send PanelVideo onDeleteResult ok");
+		Assert.Null(Game.Find("PanelVideo"));
+		recorder.startVideo("d4", 0, 0, 0, 0);
+		recorder.stopVideo();
+		recorder.saveVideo("AndroidAndUnity", "saveVideoThumbDone");
+		Game.Run("send PanelHome onButtonInsane", "wait 0.1");
+		Assert.True(Game.Find("d4") != null);
+		Assert.Null(Game.Find("c3"));
+		Game.Run("key Escape");
+
 		foreach (string f in Directory.GetFiles(Videos)) File.Delete(f);
 		Home();
 		string log = Game.Run("send PanelHome onButtonInsane");
@@ -229,6 +240,8 @@ public class ActTests
 		WebCamTexture tex = Game.Get<MeshRenderer>("MyWebCamera").material.mainTexture as WebCamTexture;
 		Assert.Equal("front camera", tex.deviceName);
 		Assert.True(tex.isPlaying);
+		Game.Run("send PanelControl onButtonHome", "wait 0.1");
+		Assert.False(tex.isPlaying);
 		Application.authorized = 0;
 		try
 		{

@@ -179,6 +179,7 @@ namespace UnityEngine
             height = requestedHeight;
         }
         public void Play() => isPlaying = true;
+        public void Stop() => isPlaying = false;
     }
 
     public struct LayerMask
