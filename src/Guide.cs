@@ -423,7 +423,7 @@ public class Guide : MonoBehaviour {
                 mark_6.SetActive(false);
                 mark_all.SetActive(true);
                 tf_finger.GetComponent<Image>().enabled = false;
-                if (audioSource.isPlaying && audioSource.clip == audio_clips[4]) {
+                if (audioSource.isPlaying && (audioSource.clip == audio_clips[4] || audioSource.clip == audio_clips[8])) {
                     tf_finger.gameObject.SetActive(false);
                 } else {
                     if (Time.time < ObjManager.time_for_next) {

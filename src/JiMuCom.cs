@@ -235,7 +235,7 @@ public class JiMuCom : MonoBehaviour
             {
                 if (list_other_ji_mu[i] == null)
                 {
-                    return;
+                    continue;
                 }
                 if (Vector3.Angle(list_other_ji_mu[i].position - tf_me.position, Vector3.up) >75 && Vector3.Angle(list_other_ji_mu[i].position - tf_me.position, Vector3.up) < 75)
                 {
@@ -482,7 +482,6 @@ public class JiMuCom : MonoBehaviour
                 if (Vector3.Angle(gb_face_normal[i].transform.forward, -up_normal_compare) < 10)
                 {
                     gb_face_normal[i].SetActive(true);
-                    gb_face_normal[i].SetActive(false);
                     break;
                 }
             }
@@ -508,7 +507,7 @@ public class JiMuCom : MonoBehaviour
             {
                 if (my_points[i] != null)
                 {
-                    my_points[i].gameObject.GetComponent<Renderer>().enabled = false;
+                    my_points[i].gameObject.GetComponent<Renderer>().enabled = visable;
                 }
             }
         }
@@ -612,7 +611,7 @@ public class JiMuCom : MonoBehaviour
                 {
                     list_index_for_last_used_point_trigger.Add(i);
                 }
-                else if(list_index_for_last_used_point_trigger.Contains(i))
+                else if(!flag && list_index_for_last_used_point_trigger.Contains(i))
                 {
                     list_index_for_last_used_point_trigger.Remove(i);
                 }

@@ -285,8 +285,8 @@ public class ObjManager : MonoBehaviour
         MySaveClass my_save_class = new MySaveClass();
         my_save_class.my_save_dates = new SaveDate[all_objs_for_save.Count];
 
-        // Null entries are skipped and leave a null SaveDate in the array; LoadSaveDate indexes
-        // every entry without a null check, so such a file fails on reload.
+        // Null entries are skipped and leave a null SaveDate in the array; LoadSaveDate keeps
+        // their places empty.
         for (int i = 0; i < my_save_class.my_save_dates.Length; ++i)
         {
             if (all_objs_for_save[i] == null)
@@ -472,6 +472,8 @@ public class ObjManager : MonoBehaviour
             
             is_load_save_date = true;
             num_load_save_date = count_save_date;
+            // Back to the number of saves, which an overwrite in place leaves as it was.
+            count_save_date = PlayerPrefs.GetInt("JiMuSaveDateCount");
         }
         else
         {
@@ -523,9 +525,9 @@ public class ObjManager : MonoBehaviour
         //反序列化
         BinaryFormatter bf = new BinaryFormatter();
         bf.Binder = new SaveDateBinder();
-        // A file that does not hold a MySaveClass yields null here and the next line throws; fs is
-        // then left open.
-        MySaveClass my_save_dates_class = bf.Deserialize(fs) as MySaveClass;
+        // A file that does not hold a MySaveClass yields null here and the next line throws.
+        MySaveClass my_save_dates_class;
+        using (fs) my_save_dates_class = bf.Deserialize(fs) as MySaveClass;
         SaveDate[] my_save_dates = my_save_dates_class.my_save_dates;
         power_count = my_save_dates_class.power_count;
         //应当把原来的物体都给销毁
@@ -541,6 +543,11 @@ public class ObjManager : MonoBehaviour
         for (int i = 0; i < my_save_dates.Length; ++i)
         {
             save_date = my_save_dates[i];
+            if (save_date == null)
+            {
+                all_objs_for_save.Add(null);
+                continue;
+            }
 
             gb = Instantiate(jimu[save_date.index_in_objs]);
             // A random suffix from 1 to 999 separates clone names; it does not guarantee they are
@@ -557,7 +564,7 @@ public class ObjManager : MonoBehaviour
 
             // Records are applied through their own stored index, so the file order and
             // index_in_all_obj_for_save must agree.
-            if (all_objs_for_save[save_date.index_in_all_obj_for_save] == null)
+            if (save_date == null || all_objs_for_save[save_date.index_in_all_obj_for_save] == null)
             {
                 continue;
             }

@@ -168,8 +168,8 @@ public class UIEvent : MonoBehaviour {
 		}
 
 		ObjManager.ResetAllJiMu();
-		// Loads the newest save, since the slot numbered count_save_date is the last one.
-		ObjManager.LoadSaveDate(ObjManager.count_save_date);
+		// Loads the save being shown, which Complete then overwrites in place.
+		ObjManager.LoadSaveDate(ObjManager.num_load_save_date);
 		Camera.main.transform.position = ObjManager.vec_pos_camera_for_editor;
 		Camera.main.transform.eulerAngles = ObjManager.vec_euler_camera_for_editor;
 		// Resets the stored camera to the marker so the next entry captures a fresh view.

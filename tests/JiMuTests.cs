@@ -97,6 +97,14 @@ public class JiMuTests
 		Game.Run("send UIEvent YellowClicke BtnYellow");
 		Assert.Same(cube.GetComponent<JiMuCom>().list_texture[5], cube.GetComponent<Renderer>().material.mainTexture);
 		Assert.Equal(Game.Find("BtnYellow").transform, Game.Find("OutLine").transform.parent);
+		JiMuCom cubeCom = cube.GetComponent<JiMuCom>();
+		GameObject face = new GameObject("face");
+		cubeCom.gb_face_normal = new[] { face };
+		cubeCom.ShowFaceNormal(-Vector3.forward);
+		Assert.True(face.activeSelf);
+		cubeCom.SetUsedJointPoint(cubeCom.my_points[2], true);
+		cubeCom.SetUsedJointPoint(cubeCom.my_points[2], true);
+		Assert.Equal(new[] { 2 }, cubeCom.list_index_for_last_used_point_trigger);
 		ObjManager.tf_change_color = turn.transform;
 		Transform part = turn.GetComponent<JiMuCom>().gb_turn.transform;
 		Game.Run("send UIEvent TurnJiMu");
@@ -122,11 +130,14 @@ public class JiMuTests
 	{
 		Home();
 		Game.Run("send ObjManager LoadGameDirect", "wait 8");
-		GameObject cube = Place(0, 0, 0, 0), join = Place(1, 0, 1, 0), far = Place(0, 4, 0, 0);
+		GameObject cube = Place(0, 0, 0, 0), join = Place(1, 0, 1, 0), far = Place(0, 4, 0, 0), gone = new GameObject("gone");
+		cube.GetComponent<JiMuCom>().list_other_ji_mu.AddRange(new[] { gone.transform, join.transform });
+		Object.Destroy(gone);
 		ObjManager.tf_change_color = join.transform;
-		Game.Run("send UIEvent GreenClicke BtnGreen", "send UIEvent Complete");
+		Game.Run("wait 0.02", "send UIEvent GreenClicke BtnGreen", "send UIEvent Complete");
 		Assert.Equal(1, ObjManager.game_state);
 		Assert.Same(cube.GetComponent<Rigidbody>(), join.GetComponent<FixedJoint>().connectedBody);
+		Assert.Same(join.GetComponent<Rigidbody>(), cube.GetComponent<FixedJoint>().connectedBody);
 		Assert.Null(far.GetComponent<FixedJoint>());
 		Assert.True(File.Exists(Save(1)));
 		Assert.Equal(1, PlayerPrefs.GetInt("JiMuSaveDateCount"));
@@ -144,6 +155,11 @@ public class JiMuTests
 		Assert.Same(blocks[1].GetComponent<JiMuCom>().list_texture[1], blocks[1].GetComponent<Renderer>().material.mainTexture);
 		Assert.Same(blocks[0].GetComponent<Rigidbody>(), blocks[1].GetComponent<FixedJoint>().connectedBody);
 		Assert.Equal(RigidbodyConstraints.FreezeRotation | RigidbodyConstraints.FreezePosition, blocks[0].GetComponent<Rigidbody>().constraints);
+
+		Object.Destroy(blocks[2]);
+		Game.Run("wait 0.02", "send UIEvent Complete");
+		ObjManager.LoadSaveDate(1);
+		Assert.Equal(2, ObjManager.all_objs_for_save.Count(b => b != null));
 
 		using (FileStream fs = File.Create(Save(1))) new BinaryFormatter().Serialize(fs, new System.Collections.Hashtable { { "x", 1 } });
 		Assert.Throws<SerializationException>(() => ObjManager.LoadSaveDate(1));
@@ -179,10 +195,13 @@ public class JiMuTests
 
 		Game.Run("send UIEvent LeftArrowClick", "send UIEvent BtnEditorClick");
 		Assert.Equal(1, ObjManager.num_load_save_date);
-		Assert.Equal(4, ObjManager.all_objs_for_save[0].GetComponent<JiMuCom>().index_color_material_texture);
+		Assert.Equal(0, ObjManager.all_objs_for_save[0].GetComponent<JiMuCom>().index_color_material_texture);
 		Assert.Equal(0, ObjManager.game_state);
 		Assert.Equal(10, ObjManager.guide_step);
-		Game.Run("send UIEvent DeleteSaveDate", "send UIEvent DeleteSaveDate", "wait 0.1");
+		Game.Run("send UIEvent Complete", "send UIEvent DeleteSaveDate");
+		Assert.Equal(1, PlayerPrefs.GetInt("JiMuSaveDateCount"));
+		Assert.Equal(4, ObjManager.all_objs_for_save[0].GetComponent<JiMuCom>().index_color_material_texture);
+		Game.Run("send UIEvent DeleteSaveDate", "wait 0.1");
 		Assert.Equal(0, PlayerPrefs.GetInt("JiMuSaveDateCount"));
 		Assert.Equal("JIMU_HOME", Application.loadedLevelName);
 		Game.Run("key Escape", "wait 0.1");
@@ -208,7 +227,11 @@ public class JiMuTests
 		Assert.Same(guide.audio_clips[11], voice.clip);
 		Assert.Equal(1, Game.Get<ScrollRect>("ScrollJiMuArea").horizontalNormalizedPosition);
 
+		Game.Set(guide, "index_audio_play", 8);
+		guide.audio_clips[8] = AudioClip.Create("guide voice 9", 15 * 8000, 1, 8000, false);
 		log = Game.Run("send UIEvent Complete", "wait 12");
+		Assert.True(voice.isPlaying && voice.clip == guide.audio_clips[8]);
+		log += Game.Run("wait 5");
 		Assert.True(File.Exists(Application.persistentDataPath + "\\guide"));
 		Assert.Single(System.Text.RegularExpressions.Regex.Matches(log, "♪ Guide: guide voice 9"));
 		Assert.False(ObjManager.is_play_complete_tip);
