@@ -1,15 +1,54 @@
+using System.IO;
+
 namespace SevenZip
 {
-    /// <summary>
-    /// Carries a fixed message, so callers tell errors apart by type.
-    /// </summary>
-    internal class DataErrorException : System.ApplicationException
-    {
-        public DataErrorException() : base("Data Error") { }
-    }
+	/// <summary>
+	/// Property keys paired by index with values in SetCoderProperties.
+	/// </summary>
+	public enum CoderPropID
+	{
+		DefaultProp=0,
+		DictionarySize=1,
+		UsedMemorySize=2,
+		Order=3,
+		BlockSize=4,
+		PosStateBits=5,
+		LitContextBits=6,
+		LitPosBits=7,
+		NumFastBytes=8,
+		MatchFinder=9,
+		MatchFinderCycles=10,
+		NumPasses=11,
+		Algorithm=12,
+		NumThreads=13,
+		EndMarker=14,
+	}
 
-    internal class InvalidParamException : System.ApplicationException
-    {
-        public InvalidParamException() : base("Invalid Parameter") { }
-    }
+	public interface ICodeProgress
+	{
+		void SetProgress(long inSize, long outSize);
+	}
+
+	/// <summary>
+	/// inSize or outSize may be -1 when unknown; progress may be null.
+	/// </summary>
+	public interface ICoder
+	{
+		void Code(Stream inStream, Stream outStream, long inSize, long outSize, ICodeProgress progress);
+	}
+
+	public interface ISetCoderProperties
+	{
+		void SetCoderProperties(CoderPropID[] propIDs, object[] properties);
+	}
+
+	public interface ISetDecoderProperties
+	{
+		void SetDecoderProperties(byte[] properties);
+	}
+
+	public interface IWriteCoderProperties
+	{
+		void WriteCoderProperties(Stream outStream);
+	}
 }
