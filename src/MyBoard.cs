@@ -45,10 +45,10 @@ public class MyBoard : MonoBehaviour
 		this.UIAlignment();
 		this.setPosition();
 		// Listeners are added on every Start and are never removed in this class.
-		Messenger.AddListener<int>("result", new Callback<int>(this.result));
-		Messenger.AddListener("start", new Callback(this.start));
-		Messenger.AddListener("timeOut", new Callback(this.timeOut));
-		Messenger.AddListener("changePlayerDone", new Callback(this.changePlayerDone));
+		Messenger.AddListener<int>("result", this.result);
+		Messenger.AddListener("start", this.start);
+		Messenger.AddListener("timeOut", this.timeOut);
+		Messenger.AddListener("changePlayerDone", this.changePlayerDone);
 	}
 
 	private void Update()
@@ -76,7 +76,7 @@ public class MyBoard : MonoBehaviour
 		// screens use only part of the gap, e.g. a factor of 0.8 gives k = 0.95 and k2 = 0.9.
 		if (UIadaptation.getXY().x >= UIadaptation.getXY().y)
 		{
-			this.lineHeight = (int)((float)this.lineHeight * UIadaptation.getOnly());
+			this.lineHeight = (int)(this.lineHeight * UIadaptation.getOnly());
 			this.kk = UIadaptation.getOnly();
 			this.k = 1f - (1f - UIadaptation.getOnly()) * 0.5f;
 		}
@@ -99,17 +99,6 @@ public class MyBoard : MonoBehaviour
 	private void timeOut()
 	{
 		this.timeOutCount++;
-		// num is 0 on both branches, so every total reported on a timeout is the number of rounds
-		// for the player count minus right and skip.
-		int num = 0;
-		if (this.right == 0 && this.skip == 0)
-		{
-			num = 0;
-		}
-		else
-		{
-			num = 0;
-		}
 		// On a timeout the game ends at once with two players; with three or four players each
 		// player except the last hands over instead. Its totals are 20, 30 or 45 minus right and
 		// skip.
@@ -117,7 +106,7 @@ public class MyBoard : MonoBehaviour
 		{
 			Messenger.Broadcast<object[]>("gameOver", new object[]
 			{
-				20 - this.right - this.skip + num,
+				20 - this.right - this.skip,
 				this.right,
 				this.skip
 			});
@@ -132,7 +121,7 @@ public class MyBoard : MonoBehaviour
 			{
 				Messenger.Broadcast<object[]>("gameOver", new object[]
 				{
-					30 - this.right - this.skip + num,
+					30 - this.right - this.skip,
 					this.right,
 					this.skip
 				});
@@ -152,7 +141,7 @@ public class MyBoard : MonoBehaviour
 			{
 				Messenger.Broadcast<object[]>("gameOver", new object[]
 				{
-					45 - this.right - this.skip + num,
+					45 - this.right - this.skip,
 					this.right,
 					this.skip
 				});
@@ -290,12 +279,12 @@ public class MyBoard : MonoBehaviour
 		this.currentPlayerQuestion++;
 		this.currentNum++;
 		string item = DBControl.getItem(StaticValue.questionList[this.currentNum - 1]);
-		string text = string.Empty;
+		string path = string.Empty;
 		JsonNode_Object jsonNode_Object = MyJson.Parse(item) as JsonNode_Object;
-		string text2 = null;
+		string image = null;
 		if (jsonNode_Object.HaveDictItem("image"))
 		{
-			text2 = jsonNode_Object["image"].ToString();
+			image = jsonNode_Object["image"].ToString();
 		}
 		if (jsonNode_Object.HaveDictItem("question"))
 		{
@@ -304,37 +293,35 @@ public class MyBoard : MonoBehaviour
 		// "answer" is read without a check, unlike "image" and "question", so every item must
 		// contain it.
 		this.answerStr = jsonNode_Object["answer"].ToString();
-		if (text2 != null)
+		if (image != null)
 		{
 			// Only one picture bundle is kept at a time: the previous one is unloaded together
 			// with its loaded assets before the next local picture is loaded, which also frees the
 			// texture of the sprite shown before. A remote picture leaves it, so a failed load
 			// keeps the old sprite.
-			if (MyBoard.bundlePng != null && text2.StartsWith("local"))
+			if (MyBoard.bundlePng != null && image.StartsWith("local"))
 			{
 				MyBoard.bundlePng.Unload(true);
 			}
-			if (text2.StartsWith("local"))
+			if (image.StartsWith("local"))
 			{
 				// Removes the "local" prefix plus one separator character; the rest is used both
 				// as the Resources path under image/ and as the asset name inside the bundle.
-				text2 = text2.Substring(6);
-				text = "image/" + text2;
-				TextAsset textAsset = Resources.Load(text) as TextAsset;
+				image = image.Substring(6);
+				path = "image/" + image;
+				TextAsset textAsset = Resources.Load(path) as TextAsset;
 				byte[] data = this.Decryption(textAsset.bytes);
 				MyBoard.bundlePng = AssetBundle.LoadFromMemory(data);
-				Texture2D texture2D = MyBoard.bundlePng.LoadAsset(text2) as Texture2D;
-				int height = texture2D.height;
+				Texture2D texture2D = MyBoard.bundlePng.LoadAsset(image) as Texture2D;
 				// Sprite.Create takes the full texture with a centred pivot, so the picture is
 				// scaled only through the sprite's parent transform set in setPosition.
-				int width = texture2D.width;
-				Sprite sprite = Sprite.Create(texture2D, new Rect(0f, 0f, (float)width, (float)height), new Vector2(0.5f, 0.5f));
+				Sprite sprite = Sprite.Create(texture2D, new Rect(0f, 0f, texture2D.width, texture2D.height), new Vector2(0.5f, 0.5f));
 				this.sprite.GetComponent<SpriteRenderer>().sprite = sprite;
 				this.setInfo();
 			}
 			else
 			{
-				base.StartCoroutine(this.showImage(text2));
+				StartCoroutine(this.showImage(image));
 			}
 		}
 		else
@@ -351,25 +338,11 @@ public class MyBoard : MonoBehaviour
 		string filePath = Application.persistentDataPath + "/";
 		if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
 		{
-			filePath = string.Concat(new string[]
-			{
-				"file://",
-				Application.persistentDataPath,
-				"/image/",
-				image,
-				".png"
-			});
+			filePath = "file://" + Application.persistentDataPath + "/image/" + image + ".png";
 		}
 		else
 		{
-			filePath = string.Concat(new string[]
-			{
-				"file:///",
-				Application.persistentDataPath,
-				"/image/",
-				image,
-				".png"
-			});
+			filePath = "file:///" + Application.persistentDataPath + "/image/" + image + ".png";
 		}
 		WWW wwwMode = new WWW(filePath);
 		while (!wwwMode.isDone)
@@ -385,9 +358,7 @@ public class MyBoard : MonoBehaviour
 		else
 		{
 			Texture2D texture2D = wwwMode.texture;
-			int height = texture2D.height;
-			int width = texture2D.width;
-			Sprite sp = Sprite.Create(texture2D, new Rect(0f, 0f, (float)width, (float)height), new Vector2(0.5f, 0.5f));
+			Sprite sp = Sprite.Create(texture2D, new Rect(0f, 0f, texture2D.width, texture2D.height), new Vector2(0.5f, 0.5f));
 			this.sprite.GetComponent<SpriteRenderer>().sprite = sp;
 			this.setInfo();
 		}
@@ -455,12 +426,10 @@ public class MyBoard : MonoBehaviour
 			this.question.SetActive(true);
 			// Text longer than lineLength*lineHeight characters is drawn at font size 80 and
 			// wrapped at lineLength/0.8 characters, e.g. 18/0.8 gives 22 per line.
-			if ((float)(this.lineLength * this.lineHeight) < (float)this.questionStr.Length)
+			if (this.lineLength * this.lineHeight < this.questionStr.Length)
 			{
-				int num = this.lineLength * this.lineHeight / this.questionStr.Length;
-				float num2 = Mathf.Sqrt((float)num);
 				this.question.GetComponent<TextMesh>().fontSize = 80;
-				this.question.GetComponent<TextMesh>().text = MyTool.getWrapByRegex(this.questionStr, (int)((float)this.lineLength / 0.8f));
+				this.question.GetComponent<TextMesh>().text = MyTool.getWrapByRegex(this.questionStr, (int)(this.lineLength / 0.8f));
 			}
 			else
 			{
