@@ -74,8 +74,6 @@ public class AndroidUnityInteraction : MonoBehaviour {
 	
 	
 	void LoadSoundAsset( byte[] decryptedData ) {
-        Dictionary<string,AudioClip> soundCom = new Dictionary<string, AudioClip>();
-		
 		//load the asset bundle from memory.
 		AssetBundle asset = AssetBundle.LoadFromMemory ( decryptedData ) ;
 		AudioManagerScript.getInstance().setEffectCommon(asset);
@@ -155,17 +153,15 @@ public class AndroidUnityInteraction : MonoBehaviour {
         {
             preData[i] = data[i];
         }
-		string pStr = Paper.Exchange.all2ToB;
-        packXor(preData, preData.Length, pStr);
+        packXor(preData, preData.Length, Paper.Exchange.all2ToB);
 		
         return preData;
 	}
 
     private void packXor(byte[] _data, int _len, string _pstr)
     {
-        int len = _len;
         int j = 0;
-        for (int i = 0; i < len; i++)
+        for (int i = 0; i < _len; i++)
         {
             if (j >= _pstr.Length)
             {

@@ -448,16 +448,15 @@ public class MyBoard : MonoBehaviour
 	private byte[] Decryption(byte[] data)
 	{
 		// The XOR runs on a copy, so the bytes of the loaded TextAsset are left unchanged.
-		byte[] array = new byte[data.Length];
+		byte[] preData = new byte[data.Length];
 		for (int i = 0; i < data.Length; i++)
 		{
-			array[i] = data[i];
+			preData[i] = data[i];
 		}
 		// Every byte is XORed with the key string, cycling through its characters, so running this
 		// again with the same key returns the input.
-		string all2ToB = Act.Exchange.all2ToB;
-		this.packXor(array, array.Length, all2ToB);
-		return array;
+		this.packXor(preData, preData.Length, Act.Exchange.all2ToB);
+		return preData;
 	}
 
 	/// <summary>
@@ -467,15 +466,14 @@ public class MyBoard : MonoBehaviour
 	/// </summary>
 	private void packXor(byte[] _data, int _len, string _pstr)
 	{
-		int num = _len;
-		int num2 = 0;
-		for (int i = 0; i < num; i++)
+		int j = 0;
+		for (int i = 0; i < _len; i++)
 		{
-			if (num2 >= _pstr.Length)
+			if (j >= _pstr.Length)
 			{
-				num2 = 0;
+				j = 0;
 			}
-			_data[i] ^= (byte)_pstr[num2++];
+			_data[i] ^= (byte)_pstr[j++];
 		}
 	}
 }

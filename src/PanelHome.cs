@@ -116,8 +116,7 @@ public class PanelHome : MonoBehaviour {
             preData[i] = data[i];
         }
 		// The key is the tag string that AndroidUnityInteraction.Start copied from its go object.
-		string pStr = Act.Exchange.all2ToB;
-        packXor(preData, preData.Length, pStr);
+        packXor(preData, preData.Length, Act.Exchange.all2ToB);
 		
         return preData;
 	}
@@ -129,9 +128,8 @@ public class PanelHome : MonoBehaviour {
     /// </summary>
     private void packXor(byte[] _data, int _len, string _pstr)
     {
-        int len = _len;
         int j = 0;
-        for (int i = 0; i < len; i++)
+        for (int i = 0; i < _len; i++)
         {
             if (j >= _pstr.Length)
             {

@@ -113,8 +113,6 @@ public class Panel_Home : MonoBehaviour
 	}
 	IEnumerator LoadSoundAssetCommon(byte[] decryptedData)
 	{
-		Dictionary<string, AudioClip> effect = new Dictionary<string, AudioClip>();
-		
 		AssetBundle bundle = AssetBundle.LoadFromMemory(decryptedData);
 		
 		// Effects must be taken from the bundle before Unload(false), which frees the bundle but
@@ -142,8 +140,7 @@ public class Panel_Home : MonoBehaviour
 		{
 			unpackByte[i]=data[i];
 		}
-		string key= Paper.Exchange.all2ToB;
-		packXor(unpackByte, unpackByte.Length,key);
+		packXor(unpackByte, unpackByte.Length,Paper.Exchange.all2ToB);
 		return unpackByte;
 	}
 
@@ -155,9 +152,8 @@ public class Panel_Home : MonoBehaviour
 	/// </summary>
 	private void packXor(byte[] _data, int _len, string _pstr)
 	{
-		int i = _len;
 		int j = 0;
-		for (int k = 0; k < i; k++)
+		for (int k = 0; k < _len; k++)
 		{
 			if (j >= _pstr.Length)
 			{
