@@ -96,7 +96,7 @@ public class CGCamera : MonoBehaviour
         }
         else
         {
-            if (ObjManager.game_state == 1 && ObjManager.all_objs_for_save.Count > 0)
+            if (ObjManager.game_state == (int)enum_game_state.complete && ObjManager.all_objs_for_save.Count > 0)
             {
                 my_camera.depth = 2f;
                 // A zero offset on JiMuCamera makes this camera copy Camera.main's pose exactly.
@@ -124,7 +124,7 @@ public class CGCamera : MonoBehaviour
                 }
             }
             // game_state 0 sends this camera behind the main one.
-            if (ObjManager.game_state == 0)
+            if (ObjManager.game_state == (int)enum_game_state.editor)
             {
                 vec_distance_min = Vector3.zero;
                 my_camera.depth = -1f;

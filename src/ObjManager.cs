@@ -197,8 +197,8 @@ public class ObjManager : MonoBehaviour
         save_index_camera_focus = -1;
         save_distance_camera_adjuest = 0;
 
-        game_state = 0;
-        color_ji_mu = 4;
+        game_state = (int)enum_game_state.editor;
+        color_ji_mu = (int)enum_color_ji_mu.red;
 
         //make audio can play inside build in windows
         clip_UI_ji_mu_s = clip_UI_ji_mu;
@@ -673,7 +673,7 @@ public class ObjManager : MonoBehaviour
     public static void Complete()
     {
         // State 1 makes the model movable as a whole; this is set before joints are made.
-        game_state = 1;
+        game_state = (int)enum_game_state.complete;
 
         //遍历每一个模块要链接的关节和所有可以链接的关节点
 
@@ -898,7 +898,7 @@ public class ObjManager : MonoBehaviour
                 is_load_save_date = false;
             }
 
-            game_state = 1;
+            game_state = (int)enum_game_state.complete;
 			UnityControl.SendShowTableScreen (SceneNames.scene_ji_mu);
             Application.LoadLevel(SceneNames.scene_ji_mu);
         }

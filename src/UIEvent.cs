@@ -67,7 +67,7 @@ public class UIEvent : MonoBehaviour {
 	/// Colour index 4 is the red default, matching RedClicke.
 	/// </summary>
 	public void ResetAll(){
-		ObjManager.color_ji_mu = 4;
+		ObjManager.color_ji_mu = (int)enum_color_ji_mu.red;
 		// During the guide, reset clears the guide flag and reloads the game scene instead of only
 		// clearing blocks.
 		if(ObjManager.is_guiding){
@@ -175,7 +175,7 @@ public class UIEvent : MonoBehaviour {
 		// Resets the stored camera to the marker so the next entry captures a fresh view.
 		ObjManager.vec_euler_camera_for_editor = ObjManager.vec_one_1000;
 		ObjManager.vec_pos_camera_for_editor = ObjManager.vec_one_1000;
-		ObjManager.game_state = 0;
+		ObjManager.game_state = (int)enum_game_state.editor;
 		PlayAudioForBtn();
 
 		ObjManager.guide_step = 10;
@@ -200,7 +200,7 @@ public class UIEvent : MonoBehaviour {
 		if(ObjManager.is_entering_scene)
 			return;
 		PlayAudioForBtn();
-		ObjManager.color_ji_mu = 0;
+		ObjManager.color_ji_mu = (int)enum_color_ji_mu.blue;
 		ChangeMaterialColor();
 		SetOutLinePos(pos);
 		SetGuideStepToFive();
@@ -210,7 +210,7 @@ public class UIEvent : MonoBehaviour {
 		if(ObjManager.is_entering_scene)
 			return;
 		PlayAudioForBtn();
-		ObjManager.color_ji_mu = 1;
+		ObjManager.color_ji_mu = (int)enum_color_ji_mu.green;
 		ChangeMaterialColor();
 		SetOutLinePos(pos);
 		SetGuideStepToFive();
@@ -220,7 +220,7 @@ public class UIEvent : MonoBehaviour {
 		if(ObjManager.is_entering_scene)
 			return;
 		PlayAudioForBtn();
-		ObjManager.color_ji_mu = 2;
+		ObjManager.color_ji_mu = (int)enum_color_ji_mu.powder;
 		ChangeMaterialColor();
 		SetOutLinePos(pos);
 		SetGuideStepToFive();
@@ -230,7 +230,7 @@ public class UIEvent : MonoBehaviour {
 		if(ObjManager.is_entering_scene)
 			return;
 		PlayAudioForBtn();
-		ObjManager.color_ji_mu = 3;
+		ObjManager.color_ji_mu = (int)enum_color_ji_mu.qing;
 		ChangeMaterialColor();
 		SetOutLinePos(pos);
 		SetGuideStepToFive();
@@ -240,7 +240,7 @@ public class UIEvent : MonoBehaviour {
 		if(ObjManager.is_entering_scene)
 			return;
 		PlayAudioForBtn();
-		ObjManager.color_ji_mu = 4;
+		ObjManager.color_ji_mu = (int)enum_color_ji_mu.red;
 		ChangeMaterialColor();
 		SetOutLinePos(pos);
 		SetGuideStepToFive();
@@ -250,7 +250,7 @@ public class UIEvent : MonoBehaviour {
 		if(ObjManager.is_entering_scene)
 			return;
 		PlayAudioForBtn();
-		ObjManager.color_ji_mu = 5;
+		ObjManager.color_ji_mu = (int)enum_color_ji_mu.yellow;
 		ChangeMaterialColor();
 		SetOutLinePos(pos);
 		SetGuideStepToFive();
@@ -316,7 +316,7 @@ public class UIEvent : MonoBehaviour {
 	/// starts here if one is pending.
 	/// </summary>
 	public void ShowScrollJiMuArea(){
-		ObjManager.game_state = 0;
+		ObjManager.game_state = (int)enum_game_state.editor;
 		ObjManager.is_entering_scene = false;
 		gb_ScrollJiMuArea.GetComponent<Animator>().Play("ScrollJiMuAreaShow");
 		gb_RightScrollArrow.SetActive(true);
