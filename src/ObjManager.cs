@@ -114,7 +114,7 @@ public class ObjManager : MonoBehaviour
 
     public static Vector3 vec_pos_camera_for_editor;
     public static Vector3 vec_euler_camera_for_editor;
-    public static Vector3 vec_one_1000;
+    public static Vector3 vec_one_10000;
     public static int save_index_camera_focus;
     public static int save_distance_camera_adjuest;
     private static GameObject gb_delete;
@@ -189,10 +189,10 @@ public class ObjManager : MonoBehaviour
         // it creates, so lowering it here lets finished models break apart under load.
         fixed_joint_value_for_play = float.PositiveInfinity;
         // Vector3.one * 10000 marks the editor camera position and angles as not yet set; any code
-        // that checks for it must compare against vec_one_1000, not zero.
-        vec_one_1000 = Vector3.one * 10000;
-        vec_euler_camera_for_editor = vec_one_1000;
-        vec_pos_camera_for_editor = vec_one_1000;
+        // that checks for it must compare against vec_one_10000, not zero.
+        vec_one_10000 = Vector3.one * 10000;
+        vec_euler_camera_for_editor = vec_one_10000;
+        vec_pos_camera_for_editor = vec_one_10000;
         // -1 means no block has camera focus; DeleteObj relies on this to do nothing.
         save_index_camera_focus = -1;
         save_distance_camera_adjuest = 0;

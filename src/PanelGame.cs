@@ -92,12 +92,12 @@ public class PanelGame : MonoBehaviour
         while (true)
         {
             string actionName = "action" + k.ToString();
-            int lll = (int)movieClip.sequenceNameToIndex(actionName);
-            if (lll == -1)
+            int index = (int)movieClip.sequenceNameToIndex(actionName);
+            if (index == -1)
                 break;
             // Stores index plus one, which equals k only when the sequences are indexed in order
             // from zero.
-            maxActionCount = lll + 1;
+            maxActionCount = index + 1;
             k++;
         }
     }

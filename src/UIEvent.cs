@@ -159,10 +159,10 @@ public class UIEvent : MonoBehaviour {
 	public void BtnEditorClick(){
 		if(ObjManager.is_entering_scene)
 			return;
-		// vec_one_1000 marks "no stored camera", so the current view is saved only once until it
+		// vec_one_10000 marks "no stored camera", so the current view is saved only once until it
 		// is cleared again below.
-		if(ObjManager.vec_euler_camera_for_editor == ObjManager.vec_one_1000 && 
-		   ObjManager.vec_pos_camera_for_editor == ObjManager.vec_one_1000){
+		if(ObjManager.vec_euler_camera_for_editor == ObjManager.vec_one_10000 && 
+		   ObjManager.vec_pos_camera_for_editor == ObjManager.vec_one_10000){
 			ObjManager.vec_pos_camera_for_editor = Camera.main.transform.position;
 			ObjManager.vec_euler_camera_for_editor = Camera.main.transform.eulerAngles;
 		}
@@ -173,8 +173,8 @@ public class UIEvent : MonoBehaviour {
 		Camera.main.transform.position = ObjManager.vec_pos_camera_for_editor;
 		Camera.main.transform.eulerAngles = ObjManager.vec_euler_camera_for_editor;
 		// Resets the stored camera to the marker so the next entry captures a fresh view.
-		ObjManager.vec_euler_camera_for_editor = ObjManager.vec_one_1000;
-		ObjManager.vec_pos_camera_for_editor = ObjManager.vec_one_1000;
+		ObjManager.vec_euler_camera_for_editor = ObjManager.vec_one_10000;
+		ObjManager.vec_pos_camera_for_editor = ObjManager.vec_one_10000;
 		ObjManager.game_state = (int)enum_game_state.editor;
 		PlayAudioForBtn();
 

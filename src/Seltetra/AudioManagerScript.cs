@@ -42,11 +42,11 @@ public class AudioManagerScript
 	}
 
 	/// <summary>
-	/// true enables the listener, false disables it, despite the name.
+	/// true enables the listener, false disables it, despite the method's name.
 	/// </summary>
-	public void dispose(bool isDisable)
+	public void dispose(bool isEnable)
 	{
-		mainAudioScript.gameObject.GetComponent<AudioListener>().enabled=isDisable;
+		mainAudioScript.gameObject.GetComponent<AudioListener>().enabled=isEnable;
 	}
 }
 }
