@@ -58,7 +58,7 @@ public class CGCamera : MonoBehaviour
                 is_begin_enter = false;
                 // Start pose: 8 units back and 8*8/3, about 21.3 units, up from Camera.main,
                 // looking at the origin.
-                transform.position = Camera.main.transform.position - Camera.main.transform.forward * x_length + Camera.main.transform.up * x_length * x_length / (float)y_para;
+                transform.position = Camera.main.transform.position - Camera.main.transform.forward * x_length + Camera.main.transform.up * x_length * x_length / y_para;
                 ObjManager.is_entering_scene = true;
                 transform.LookAt(Vector3.zero);
             }
@@ -68,13 +68,13 @@ public class CGCamera : MonoBehaviour
                 {
                     // Above 1 the approach is 3 units per second, so 8 to 1 takes about 2.3 s;
                     // below 1 speed is proportional to x_length, halving it about every 0.23 s.
-                    x_length -= Time.deltaTime * (float)speed_move * ((x_length / 1f > 1f) ? 1f : (x_length / 1f));
+                    x_length -= Time.deltaTime * speed_move * ((x_length / 1f > 1f) ? 1f : (x_length / 1f));
                 }
                 else
                 {
-                    x_length -= Time.deltaTime * (float)speed_move * 0.25f;
+                    x_length -= Time.deltaTime * speed_move * 0.25f;
                 }
-                transform.position = Camera.main.transform.position - x_length * Camera.main.transform.forward + x_length * x_length / (float)y_para * Camera.main.transform.up;
+                transform.position = Camera.main.transform.position - x_length * Camera.main.transform.forward + x_length * x_length / y_para * Camera.main.transform.up;
                 transform.LookAt(Vector3.zero);
                 // Squared distance 5E-05 means within about 0.007 units; x_length reaches that
                 // after roughly 1.65 s of the slow phase.

@@ -59,7 +59,7 @@ public class PanelHint : MonoBehaviour {
 
 		// A DOScaleZ tween from 1 to 1 is used only as a 1.5 second timer before the sound plays;
 		// DOKill in onStart and onButtonHome stops it.
-		DG.Tweening.ShortcutExtensions.DOScaleZ(transform,1,1.5f).OnComplete(
+		transform.DOScaleZ(1,1.5f).OnComplete(
 			
 			()=>{Act.AudioManagerScript.getInstance().playEffectCommon(6);});
 
@@ -73,7 +73,7 @@ public class PanelHint : MonoBehaviour {
 	}
 
 	private void onStart(){
-		DG.Tweening.ShortcutExtensions.DOKill(transform, false);
+		transform.DOKill(false);
 		Act.AudioManagerScript.getInstance().stopEffectCommon();
 
 		Act.AudioManagerScript.getInstance().playButton();
@@ -86,7 +86,7 @@ public class PanelHint : MonoBehaviour {
 	}
 	
 	private void onButtonHome(){
-		DG.Tweening.ShortcutExtensions.DOKill(transform, false);
+		transform.DOKill(false);
 		Act.AudioManagerScript.getInstance().playButton();
 		this.gameObject.SetActive(false);
 		panel_home.SetActive(true);
