@@ -295,16 +295,16 @@ public class MyBoard : MonoBehaviour
 		this.answerStr = jsonNode_Object["answer"].ToString();
 		if (image != null)
 		{
-			// Only one picture bundle is kept at a time: the previous one is unloaded together
-			// with its loaded assets before the next local picture is loaded, which also frees the
-			// texture of the sprite shown before. A remote picture leaves it, so a failed load
-			// keeps the old sprite.
-			if (MyBoard.bundlePng != null && image.StartsWith("local"))
-			{
-				MyBoard.bundlePng.Unload(true);
-			}
 			if (image.StartsWith("local"))
 			{
+				// Only one picture bundle is kept at a time: the previous one is unloaded together
+				// with its loaded assets before the next local picture is loaded, which also frees
+				// the texture of the sprite shown before. A remote picture leaves it, so a failed
+				// load keeps the old sprite.
+				if (MyBoard.bundlePng != null)
+				{
+					MyBoard.bundlePng.Unload(true);
+				}
 				// Removes the "local" prefix plus one separator character; the rest is used both
 				// as the Resources path under image/ and as the asset name inside the bundle.
 				image = image.Substring(6);
